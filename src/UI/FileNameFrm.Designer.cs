@@ -1,0 +1,71 @@
+namespace Lorvomex.Reports.SqlQueryEditor.UI
+{
+    partial class FileNameFrm
+    {
+      private System.ComponentModel.IContainer components = null;
+
+      protected override void Dispose(bool disposing)
+      {
+        if (disposing && (components != null))
+        {
+          components.Dispose();
+        }
+        base.Dispose(disposing);
+      }
+
+      private void InitializeComponent()
+      {
+        System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(FileNameFrm));
+        this.txtReportName = new DevExpress.XtraEditors.TextEdit();
+        this.labelControl1 = new DevExpress.XtraEditors.LabelControl();
+        this.btnOk = new DevExpress.XtraEditors.SimpleButton();
+        ((System.ComponentModel.ISupportInitialize)(this.txtReportName.Properties)).BeginInit();
+        this.SuspendLayout();
+        // 
+        // txtReportName
+        // 
+        this.txtReportName.Location = new System.Drawing.Point(12, 23);
+        this.txtReportName.Name = "txtReportName";
+        this.txtReportName.Size = new System.Drawing.Size(281, 20);
+        this.txtReportName.TabIndex = 0;
+        this.txtReportName.Validating += new System.ComponentModel.CancelEventHandler(this.txtReportName_Validating);
+        // 
+        // labelControl1
+        // 
+        this.labelControl1.Location = new System.Drawing.Point(13, 4);
+        this.labelControl1.Name = "labelControl1";
+        this.labelControl1.Size = new System.Drawing.Size(75, 13);
+        this.labelControl1.TabIndex = 1;
+        this.labelControl1.Text = "Nazwa raportu:";
+        // 
+        // btnOk
+        // 
+        this.btnOk.Location = new System.Drawing.Point(218, 49);
+        this.btnOk.Name = "btnOk";
+        this.btnOk.TabIndex = 2;
+        this.btnOk.Text = "OK";
+        this.btnOk.Click += new System.EventHandler(this.btnOk_Click);
+        // 
+        // FileNameFrm
+        // 
+        this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
+        this.ClientSize = new System.Drawing.Size(305, 78);
+        this.Controls.Add(this.btnOk);
+        this.Controls.Add(this.labelControl1);
+        this.Controls.Add(this.txtReportName);
+        this.IconOptions.Icon = ((System.Drawing.Icon)(resources.GetObject("FileNameFrm.IconOptions.Icon")));
+        this.MaximumSize = new System.Drawing.Size(307, 110);
+        this.MinimumSize = new System.Drawing.Size(307, 110);
+        this.Name = "FileNameFrm";
+        this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
+        this.Text = "Podaj nazwę dla raportu";
+        ((System.ComponentModel.ISupportInitialize)(this.txtReportName.Properties)).EndInit();
+        this.ResumeLayout(false);
+        this.PerformLayout();
+      }
+
+      private DevExpress.XtraEditors.TextEdit txtReportName;
+      private DevExpress.XtraEditors.LabelControl labelControl1;
+      private DevExpress.XtraEditors.SimpleButton btnOk;
+    }
+}
