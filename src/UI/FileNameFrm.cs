@@ -30,8 +30,7 @@ namespace Lorvomex.Reports.SqlQueryEditor.UI
       {
         if (txtReportName.DoValidate())
         {
-          // The name is trimmed only after validation passed, so padded input is checked untrimmed
-          // for invalid characters and existence.
+          // The name is saved trimmed; validation checked that same trimmed name for existence.
           reportName = txtReportName.Text.Trim();
           DialogResult = DialogResult.OK;
         }
@@ -51,8 +50,8 @@ namespace Lorvomex.Reports.SqlQueryEditor.UI
           e.Cancel = true;
         }
 
-        // Checks the untrimmed text, so " a" is tested as " a.sql" though "a" is what gets saved.
-        if (File.Exists(Path.Combine(_reportRepositoryPath, txtReportName.Text)+".sql")) 
+        // Checks the trimmed name, the one that gets saved, so " a" is refused when "a" exists.
+        if (File.Exists(Path.Combine(_reportRepositoryPath, txtReportName.Text.Trim())+".sql")) 
         {
           txtReportName.ErrorText = "Raport o takiej nazwie już istnieje";
           e.Cancel = true;
