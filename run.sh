@@ -12,12 +12,13 @@ case "${1:-}" in
   *) echo "usage: $0 test|example"; exit 2 ;;
 esac
 dotnet stubs/SqlServer/bin/Debug/net10.0/SqlServer.dll $port $database &
-trap 'kill $!' EXIT
+server=$! home=$(mktemp -d)
+trap 'kill $server; rm -rf "$home"' EXIT
 until (echo > /dev/tcp/127.0.0.1/$port) 2>/dev/null; do sleep 0.2; done
 if [ "$1" = test ]; then
   dotnet build tests/Tests.csproj -nologo -v q
   # The tests keep their reports under a home folder of their own.
-  DOTNET_CLI_HOME=$HOME HOME=$(mktemp -d) xvfb-run -a dotnet test tests/Tests.csproj --no-build
+  DOTNET_CLI_HOME=$HOME HOME=$home xvfb-run -a dotnet test tests/Tests.csproj --no-build
 else
   dotnet build example/Example.csproj -nologo -v q
   mono example/bin/Debug/net48/Example.exe

@@ -8,7 +8,6 @@ using DevExpress.DataAccess.Native.Sql.ConnectionProviders;
 using DevExpress.DataAccess.Sql;
 using System;
 using System.ComponentModel;
-using System.Data;
 using System.Data.SqlClient;
 using System.Drawing;
 using System.Linq;
@@ -42,25 +41,17 @@ namespace DevExpress.DataAccess.UI.Sql
             { typeof(string), typeof(int), typeof(long), typeof(double), typeof(decimal), typeof(bool), typeof(DateTime) };
 
         private readonly TextBox _sql = new TextBox { Multiline = true, ScrollBars = ScrollBars.Both, Dock = DockStyle.Fill, Font = new Font(FontFamily.GenericMonospace, 10) };
-        private readonly DataGridView _grid = new DataGridView { Dock = DockStyle.Bottom, Height = 150, AutoGenerateColumns = false };
-        private readonly DataTable _parameters = new DataTable();
+        private readonly DataGridView _grid = new DataGridView { Dock = DockStyle.Bottom, Height = 150 };
 
         public QueryBuilderForm()
         {
             Text = "Kreator zapytania";
             ClientSize = new Size(600, 420);
             StartPosition = FormStartPosition.CenterParent;
-            _parameters.Columns.Add("Name", typeof(string));
-            _parameters.Columns.Add("Type", typeof(string)).DefaultValue = typeof(string).Name;
-            _parameters.Columns.Add("Value", typeof(string));
-            _parameters.Columns.Add("Expression", typeof(bool)).DefaultValue = false;
-            _grid.Columns.Add(new DataGridViewTextBoxColumn { DataPropertyName = "Name", HeaderText = "Nazwa" });
-            var typeColumn = new DataGridViewComboBoxColumn { DataPropertyName = "Type", HeaderText = "Typ" };
-            typeColumn.Items.AddRange(ParameterTypes.Select(t => (object)t.Name).ToArray());
-            _grid.Columns.Add(typeColumn);
-            _grid.Columns.Add(new DataGridViewTextBoxColumn { DataPropertyName = "Value", HeaderText = "Wartość / wyrażenie", Width = 200 });
-            _grid.Columns.Add(new DataGridViewCheckBoxColumn { DataPropertyName = "Expression", HeaderText = "Wyrażenie" });
-            _grid.DataSource = _parameters;
+            _grid.Columns.Add(new DataGridViewTextBoxColumn { HeaderText = "Nazwa" });
+            _grid.Columns.Add(new DataGridViewTextBoxColumn { HeaderText = "Typ", ToolTipText = string.Join(", ", ParameterTypes.Select(t => t.Name)) });
+            _grid.Columns.Add(new DataGridViewTextBoxColumn { HeaderText = "Wartość / wyrażenie", Width = 200 });
+            _grid.Columns.Add(new DataGridViewCheckBoxColumn { HeaderText = "Wyrażenie" });
 
             var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 35, FlowDirection = FlowDirection.RightToLeft };
             var cancel = new Button { Text = "Anuluj", DialogResult = DialogResult.Cancel };
@@ -72,13 +63,14 @@ namespace DevExpress.DataAccess.UI.Sql
         }
 
         public string Sql { get => _sql.Text; set => _sql.Text = value; }
-        public DataTable Parameters => _parameters;
+        /// <summary>One row a parameter: name, type name, value or expression, and whether it is an expression.</summary>
+        public DataGridViewRowCollection Parameters => _grid.Rows;
 
         internal static bool Edit(CustomSqlQuery query, DataConnectionParametersBase connectionParameters)
         {
             using var form = new QueryBuilderForm { Sql = query.Sql };
             foreach (var p in query.Parameters)
-                form._parameters.Rows.Add(p.Name, p.Type.Name,
+                form.Parameters.Add(p.Name, p.Type.Name,
                     p.Value is Expression e ? e.ExpressionString : Convert.ToString(p.Value), p.Value is Expression);
 
             if (form.ShowDialog() != DialogResult.OK)
@@ -96,32 +88,36 @@ namespace DevExpress.DataAccess.UI.Sql
         {
             _grid.EndEdit();
             bool valid = true;
-            foreach (DataRow row in _parameters.Rows)
+            foreach (var row in Rows)
             {
-                row.ClearErrors();
                 try
                 {
                     ReadParameter(row);
+                    row.ErrorText = "";
                 }
                 catch (Exception ex)
                 {
-                    row.RowError = ex.Message;
+                    row.ErrorText = ex.Message;
                     valid = false;
                 }
             }
             return valid;
         }
 
-        private QueryParameter[] ReadParameters() => _parameters.Rows.Cast<DataRow>().Select(ReadParameter).ToArray();
+        /// <summary>The rows that name a parameter; a row without a name is left out.</summary>
+        private DataGridViewRow[] Rows => _grid.Rows.Cast<DataGridViewRow>()
+            .Where(r => !r.IsNewRow && !string.IsNullOrWhiteSpace(r.Cells[0].Value as string)).ToArray();
 
-        private static QueryParameter ReadParameter(DataRow row)
+        private QueryParameter[] ReadParameters() => Rows.Select(ReadParameter).ToArray();
+
+        private static QueryParameter ReadParameter(DataGridViewRow row)
         {
-            var name = (row["Name"] as string)?.Trim().TrimStart('@');
-            if (string.IsNullOrEmpty(name))
-                throw new ArgumentException("Parametr musi mieć nazwę");
-            var type = ParameterTypes.First(t => t.Name == (string)row["Type"]);
-            var text = row["Value"] as string ?? "";
-            object value = (bool)row["Expression"]
+            var name = ((string)row.Cells[0].Value).Trim().TrimStart('@');
+            var typeName = (row.Cells[1].Value as string)?.Trim();
+            var type = string.IsNullOrEmpty(typeName) ? typeof(string) : ParameterTypes.FirstOrDefault(t => t.Name == typeName)
+                ?? throw new ArgumentException("Typ musi być jednym z: " + string.Join(", ", ParameterTypes.Select(t => t.Name)));
+            var text = row.Cells[2].Value as string ?? "";
+            object value = Equals(row.Cells[3].Value, true)
                 ? new Expression(text, type)
                 : TypeDescriptor.GetConverter(type).ConvertFromString(text);
             return new QueryParameter(name, type, value);

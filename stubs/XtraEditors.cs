@@ -118,14 +118,19 @@ namespace DevExpress.XtraEditors
             set => _errorProvider.SetError(this, value);
         }
 
-        /// <summary>Raises Validating; the error text is cleared when nothing cancels it.</summary>
         public bool DoValidate()
         {
             var e = new CancelEventArgs();
             OnValidating(e);
+            return !e.Cancel;
+        }
+
+        /// <summary>The error text is cleared when nothing cancels the validation.</summary>
+        protected override void OnValidating(CancelEventArgs e)
+        {
+            base.OnValidating(e);
             if (!e.Cancel)
                 ErrorText = "";
-            return !e.Cancel;
         }
     }
 

@@ -20,9 +20,9 @@ public class BuilderTests
         if (!(d is QueryBuilderForm builder))
             return false;
         builder.Sql = sql;
-        builder.Parameters.Rows.Clear();
+        builder.Parameters.Clear();
         foreach (var parameter in parameters)
-            builder.Parameters.Rows.Add(parameter);
+            builder.Parameters.Add(parameter);
         return Ui.Click(d, "OK");
     };
 
@@ -92,7 +92,7 @@ public class BuilderTests
             if (!(d is QueryBuilderForm builder))
                 return false;
             shownSql = builder.Sql;
-            shownParameter = builder.Parameters.Rows[0].ItemArray;
+            shownParameter = builder.Parameters[0].Cells.Cast<DataGridViewCell>().Select(c => c.Value).ToArray();
             return Build("select @x + 1 as b", shownParameter)(d);
         });
         Ui.Press(mainFrm, "do edycji", "Edytuj");
