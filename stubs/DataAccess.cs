@@ -112,7 +112,6 @@ namespace DevExpress.DataAccess.Wizard.Model
     public interface IDataConnection
     {
         string Name { get; }
-        bool IsConnected { get; }
     }
 }
 
@@ -180,7 +179,6 @@ namespace DevExpress.DataAccess.Sql
 
         public string Name { get; set; }
         public DataConnectionParametersBase ConnectionParameters { get; set; }
-        public bool IsConnected => _connection?.State == ConnectionState.Open;
 
         public void Open()
         {

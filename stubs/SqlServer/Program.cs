@@ -138,7 +138,13 @@ class TdsSession(TcpClient client, string connectionString)
         try
         {
             using var command = _db.CreateCommand();
-            command.CommandText = request == 5 ? "BEGIN" : request == 7 ? "COMMIT" : "ROLLBACK";
+            command.CommandText = request switch
+            {
+                5 => "BEGIN",
+                7 => "COMMIT",
+                8 => "ROLLBACK",
+                _ => throw new NotSupportedException($"Transaction request {request} is not supported")
+            };
             command.ExecuteNonQuery();
         }
         catch (SqliteException) when (request == 8)
