@@ -7,6 +7,7 @@ using DevExpress.DataAccess.Native.Sql;
 using DevExpress.DataAccess.Native.Sql.ConnectionProviders;
 using DevExpress.DataAccess.Sql;
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data.SqlClient;
 using System.Drawing;
@@ -56,11 +57,13 @@ namespace DevExpress.DataAccess.UI.Sql
             var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 35, FlowDirection = FlowDirection.RightToLeft };
             var cancel = new Button { Text = "Anuluj", DialogResult = DialogResult.Cancel };
             var ok = new Button { Text = "OK" };
-            ok.Click += (s, e) => { if (Validate()) DialogResult = DialogResult.OK; };
+            ok.Click += (s, e) => { if (ReadParameters()) DialogResult = DialogResult.OK; };
             buttons.Controls.AddRange(new Control[] { cancel, ok });
             Controls.AddRange(new Control[] { _sql, _grid, buttons });
             CancelButton = cancel;
         }
+
+        private QueryParameter[] _parameters;
 
         public string Sql { get => _sql.Text; set => _sql.Text = value; }
         /// <summary>One row a parameter: name, type name, value or expression, and whether it is an expression.</summary>
@@ -76,23 +79,27 @@ namespace DevExpress.DataAccess.UI.Sql
             if (form.ShowDialog() != DialogResult.OK)
                 return false;
 
-            var parameters = form.ReadParameters();
-            Check(form.Sql, parameters, connectionParameters);
+            Check(form.Sql, form._parameters, connectionParameters);
             query.Sql = form.Sql;
             query.Parameters.Clear();
-            query.Parameters.AddRange(parameters);
+            query.Parameters.AddRange(form._parameters);
             return true;
         }
 
-        private new bool Validate()
+        /// <summary>
+        /// Reads the rows that name a parameter; a row whose type or value does not fit shows its
+        /// error and nothing is read.
+        /// </summary>
+        private bool ReadParameters()
         {
             _grid.EndEdit();
+            var parameters = new List<QueryParameter>();
             bool valid = true;
-            foreach (var row in Rows)
+            foreach (var row in _grid.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow && !string.IsNullOrWhiteSpace(r.Cells[0].Value as string)))
             {
                 try
                 {
-                    ReadParameter(row);
+                    parameters.Add(ReadParameter(row));
                     row.ErrorText = "";
                 }
                 catch (Exception ex)
@@ -101,14 +108,9 @@ namespace DevExpress.DataAccess.UI.Sql
                     valid = false;
                 }
             }
+            _parameters = parameters.ToArray();
             return valid;
         }
-
-        /// <summary>The rows that name a parameter; a row without a name is left out.</summary>
-        private DataGridViewRow[] Rows => _grid.Rows.Cast<DataGridViewRow>()
-            .Where(r => !r.IsNewRow && !string.IsNullOrWhiteSpace(r.Cells[0].Value as string)).ToArray();
-
-        private QueryParameter[] ReadParameters() => Rows.Select(ReadParameter).ToArray();
 
         private static QueryParameter ReadParameter(DataGridViewRow row)
         {
