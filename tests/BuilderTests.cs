@@ -54,6 +54,18 @@ public class BuilderTests
         using var connection = new SqlConnection(new TestHost().AdministrationConnectionString);
         connection.Open();
         Assert.Throws<SqlException>(() => new SqlCommand("select * from nie_zostaje", connection).ExecuteScalar());
+
+        var taken = Path.Combine(TestHost.ReportsFolder, "zajęty.sql");
+        var dialogs = Ui.Answer(Build("select 2"), d =>
+        {
+            if (!Name("zajęty")(d))
+                return false;
+            File.WriteAllText(taken, "inny");
+            return true;
+        }, Ok);
+        Ui.Find<SimpleButton>(mainFrm).PerformClick();
+        Assert.Equal("Błąd zapisu", dialogs[2].Text);
+        Assert.Equal("inny", File.ReadAllText(taken));
     }
 
     [Fact]
@@ -100,6 +112,18 @@ public class BuilderTests
         Assert.Equal("select 1 as a", shownSql);
         Assert.Equal(new object[] { "x", "Int32", "4", false }, shownParameter);
         Assert.Equal("select @x + 1 as b", Saved("do edycji").Sql);
+
+        var file = Path.Combine(TestHost.ReportsFolder, "do edycji.sql");
+        var dialogs = Ui.Answer(d =>
+        {
+            if (!(d is QueryBuilderForm))
+                return false;
+            File.Delete(file);
+            return Ui.Click(d, "OK");
+        }, Ok);
+        Ui.Press(mainFrm, "do edycji", "Edytuj");
+        Assert.Equal("Błąd zapisu", dialogs[1].Text);
+        Assert.False(File.Exists(file));
     }
 
     [Fact]

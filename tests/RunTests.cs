@@ -55,25 +55,33 @@ public class RunTests
     }
 
     [Fact]
-    public void ExpressionParametersReachTheServerComputedAndAFailingQueryIsTracedAsNull()
+    public void ParametersReachTheServerComputedOrNullAFailingQueryIsTracedAndACommittedScopeCloses()
     {
         var host = new TestHost();
         var report = new Report("wyrażenie", "<SqlDataSource><Query Name=\"\">"
             + "<Parameter Name=\"limit\" Type=\"System.Int32\">5</Parameter>"
             + "<Parameter Name=\"next\" Type=\"System.Int32\" Expression=\"true\">?limit + 1</Parameter>"
-            + "<Sql>select @next as n</Sql></Query></SqlDataSource>");
+            + "<Parameter Name=\"brak\" Type=\"System.String\" />"
+            + "<Sql>select @next as n, @brak as b</Sql></Query></SqlDataSource>");
         var connectionParameters = new ConnectionStorageService(host).GetConnections().First().ConnectionParameters;
         using var connectionContainer = new ConnectionContainer(host);
         var adapter = new BaseDataAdapter(connectionContainer);
 
         var (sql, parameters) = DXQueryHelper.GetSqlQueryFromReport(connectionParameters, report);
-        Assert.Equal(6L, adapter.executeCommand(sql, parameters).Tables[0].Rows[0]["n"]);
+        var row = adapter.executeCommand(sql, parameters).Tables[0].Rows[0];
+        Assert.Equal(6L, row["n"]);
+        Assert.Equal(DBNull.Value, row["b"]);
 
         var trace = new StringWriter();
         Trace.Listeners.Add(new TextWriterTraceListener(trace));
         Assert.Null(adapter.executeCommand("select * from nie_ma_takiej_tabeli", null));
         Trace.Flush();
         Assert.Contains("no such table: nie_ma_takiej_tabeli", trace.ToString());
+
+        connectionContainer.BeginScope(IsolationLevel.ReadCommitted, "raport");
+        Assert.NotNull(adapter.executeCommand("select 1", null));
+        connectionContainer.SqlTransaction.Commit();
+        connectionContainer.CloseConnection();
     }
 
     [Fact]

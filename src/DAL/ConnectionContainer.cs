@@ -58,8 +58,9 @@ namespace Lorvomex.Reports.SqlQueryEditor.DAL
         public void CloseConnection()
         {
             // An open transaction is rolled back, not committed, when the connection is closed, so
-            // uncommitted work is lost.
-            SqlTransaction?.Rollback();
+            // uncommitted work is lost; a committed or rolled back one has no connection left.
+            if (SqlTransaction?.Connection != null)
+                SqlTransaction.Rollback();
             SqlTransaction?.Dispose();
             _sqlConnection?.Close();
             _sqlConnection?.Dispose();

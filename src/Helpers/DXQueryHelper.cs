@@ -2,6 +2,7 @@ using DevExpress.DataAccess;
 using DevExpress.DataAccess.ConnectionParameters;
 using DevExpress.DataAccess.Native.Sql;
 using DevExpress.DataAccess.Sql;
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
@@ -70,7 +71,7 @@ namespace Lorvomex.Reports.SqlQueryEditor.Helpers
 
                 : queryParameter.Value;
 
-              parameters.Add(new SqlParameter(queryParameter.Name, value));
+              parameters.Add(new SqlParameter(queryParameter.Name, value ?? DBNull.Value));
             }
 
             // Any query that is neither SelectQuery nor CustomSqlQuery falls through and yields

@@ -170,14 +170,16 @@ public partial class MainFrm : XtraForm
         }
         catch (SqlExecutionException ex)
         {
-            // Syntax errors from the builder are shown to the user, while any other failure is
-            // only traced and the dialog closes silently.
+            // Syntax errors from the builder are shown to the user; any other failure is traced
+            // and shown as unsaved changes.
             MessageBox.Show(ex.InnerException.Message + " Zmiany nie zostały zapisane.", "Błąd składni", MessageBoxButtons.OK,
                 MessageBoxIcon.Hand);
         }
         catch (Exception ex)
         {
             FTrace.TraceError(ex.ToString(), "Raporty SQL");
+            MessageBox.Show(ex.Message + " Zmiany nie zostały zapisane.", "Błąd zapisu", MessageBoxButtons.OK,
+                MessageBoxIcon.Hand);
         }
         finally
         {
@@ -239,6 +241,8 @@ public partial class MainFrm : XtraForm
                 catch (Exception ex)
                 {
                     FTrace.TraceError(ex.ToString(), "Raporty SQL");
+                    MessageBox.Show(ex.Message + " Zmiany nie zostały zapisane.", "Błąd zapisu", MessageBoxButtons.OK,
+                        MessageBoxIcon.Hand);
                 }
             }
         }
@@ -271,7 +275,7 @@ public partial class MainFrm : XtraForm
             // it aborts the run.
             if (parameters != null && parameters.Any())
             {
-                var paramsForm = new QueryParamsForm(report.FileName);
+                using var paramsForm = new QueryParamsForm(report.FileName);
                 paramsForm.SetData(parameters);
 
                 if (paramsForm.ShowDialog() != DialogResult.OK)
@@ -297,7 +301,7 @@ public partial class MainFrm : XtraForm
 
     private bool SetReportName(Report report)
     {
-        var frmName = new FileNameFrm();
+        using var frmName = new FileNameFrm();
 
         if (frmName.ShowDialog() == DialogResult.OK)
         {

@@ -166,7 +166,9 @@ class TdsSession(TcpClient client, string connectionString)
         while (r.BaseStream.Position < r.BaseStream.Length)
         {
             var name = new string(r.ReadChars(r.ReadByte()));
-            r.ReadByte();
+            // A parameter sent as its default (status fDefaultValue) has no default in sp_executesql.
+            if ((r.ReadByte() & 0x02) != 0)
+                throw new InvalidOperationException($"The parameterized query expects the parameter '{name}', which was not supplied.");
             parameters.Add((name, ReadValue(r)));
         }
         if (!executeSql || parameters.Count == 0)
