@@ -70,7 +70,7 @@ public partial class MainFrm : XtraForm
     /// Only the first stored connection is used; with none stored this returns null, and new, edit
     /// and run then do nothing visible.
     /// </summary>
-    private DataConnectionParametersBase GetConnecionParameters()
+    private DataConnectionParametersBase GetConnectionParameters()
     {
         return _connectionStorageService.GetConnections().FirstOrDefault()?.ConnectionParameters;
     }
@@ -99,9 +99,9 @@ public partial class MainFrm : XtraForm
             return;
         }
 
-        var r = MessageBox.Show("Czy na pewno chcesz usunąć wskazany raport?", "Akcja wymaga potwierdzenia",
+        var answer = MessageBox.Show("Czy na pewno chcesz usunąć wskazany raport?", "Akcja wymaga potwierdzenia",
             MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
-        if (r == DialogResult.OK)
+        if (answer == DialogResult.OK)
         {
             // The edit and delete buttons sit inside grid rows, so the focused row is the row
             // whose button was pressed.
@@ -139,7 +139,7 @@ public partial class MainFrm : XtraForm
         IsBusy = true;
         try
         {
-            var connectionParams = GetConnecionParameters();
+            var connectionParams = GetConnectionParameters();
 
             if (connectionParams != null)
             {
@@ -207,7 +207,7 @@ public partial class MainFrm : XtraForm
                 return;
             }
 
-            var connectionParams = GetConnecionParameters();
+            var connectionParams = GetConnectionParameters();
             if (connectionParams != null)
             {
                 using var sqlDataSource = new SqlDataSource(connectionParams);
@@ -269,7 +269,7 @@ public partial class MainFrm : XtraForm
 
         try
         {
-            var (query, parameters) = DXQueryHelper.GetSqlQueryFromReport(GetConnecionParameters(), report);
+            var (query, parameters) = DXQueryHelper.GetSqlQueryFromReport(GetConnectionParameters(), report);
 
             // The parameter dialog appears only when the query declares parameters, and cancelling
             // it aborts the run.
