@@ -66,9 +66,7 @@ namespace Lorvomex.Reports.SqlQueryEditor.Helpers
               // Expression parameters are evaluated against the query's own parameters, so the
               // resulting SqlParameter carries a concrete value, not the expression.
               object value = queryParameter.Value is Expression expression
-
                 ? ParametersEvaluator.EvaluateExpression(expression, query.Parameters)
-
                 : queryParameter.Value;
 
               parameters.Add(new SqlParameter(queryParameter.Name, value ?? DBNull.Value));
@@ -76,9 +74,9 @@ namespace Lorvomex.Reports.SqlQueryEditor.Helpers
 
             // Any query that is neither SelectQuery nor CustomSqlQuery falls through and yields
             // (null, null), discarding the parameters built above.
-            if (query is SelectQuery sqlQuery)
+            if (query is SelectQuery selectQuery)
             {
-              return (sqlQuery.GetSql(ds.Connection.GetDBSchema()), parameters);
+              return (selectQuery.GetSql(ds.Connection.GetDBSchema()), parameters);
             }
             else if (query is CustomSqlQuery customSqlQuery)
             {

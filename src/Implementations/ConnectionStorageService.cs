@@ -34,19 +34,19 @@ namespace Lorvomex.Reports.SqlQueryEditor.Implementations
     {
       // Throws if the provider returns a string SqlConnectionStringBuilder cannot parse, so the
       // constructor fails rather than yielding an empty service.
-      SqlConnectionStringBuilder connection = new SqlConnectionStringBuilder(connectionStringProvider.AdministrationConnectionString);
+      SqlConnectionStringBuilder connectionStringBuilder = new SqlConnectionStringBuilder(connectionStringProvider.AdministrationConnectionString);
       _connections = new Dictionary<string, SqlDataConnection>();
-      var q = new LorvomexSqlDataConnection(
+      var dataConnection = new LorvomexSqlDataConnection(
           name: LORVOMEX_CONNECTION_NAME,
           connectionParameters: new MsSqlConnectionParameters(
-              serverName: connection.DataSource,
-              databaseName: connection.InitialCatalog,
-              userName: connection.UserID,
-              password: connection.Password,
-              authorizationType: connection.IntegratedSecurity ? MsSqlAuthorizationType.Windows : MsSqlAuthorizationType.SqlServer)
+              serverName: connectionStringBuilder.DataSource,
+              databaseName: connectionStringBuilder.InitialCatalog,
+              userName: connectionStringBuilder.UserID,
+              password: connectionStringBuilder.Password,
+              authorizationType: connectionStringBuilder.IntegratedSecurity ? MsSqlAuthorizationType.Windows : MsSqlAuthorizationType.SqlServer)
       );
 
-      _connections.Add(key: LORVOMEX_CONNECTION_NAME, value: q);
+      _connections.Add(key: LORVOMEX_CONNECTION_NAME, value: dataConnection);
     }
 
     /// <summary>
