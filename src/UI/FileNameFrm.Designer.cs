@@ -17,7 +17,7 @@ namespace Lorvomex.Reports.SqlQueryEditor.UI
       {
         System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(FileNameFrm));
         this.txtReportName = new DevExpress.XtraEditors.TextEdit();
-        this.labelControl1 = new DevExpress.XtraEditors.LabelControl();
+        this.lblReportName = new DevExpress.XtraEditors.LabelControl();
         this.btnOk = new DevExpress.XtraEditors.SimpleButton();
         ((System.ComponentModel.ISupportInitialize)(this.txtReportName.Properties)).BeginInit();
         this.SuspendLayout();
@@ -30,13 +30,13 @@ namespace Lorvomex.Reports.SqlQueryEditor.UI
         this.txtReportName.TabIndex = 0;
         this.txtReportName.Validating += new System.ComponentModel.CancelEventHandler(this.txtReportName_Validating);
         // 
-        // labelControl1
+        // lblReportName
         // 
-        this.labelControl1.Location = new System.Drawing.Point(13, 4);
-        this.labelControl1.Name = "labelControl1";
-        this.labelControl1.Size = new System.Drawing.Size(75, 13);
-        this.labelControl1.TabIndex = 1;
-        this.labelControl1.Text = "Nazwa raportu:";
+        this.lblReportName.Location = new System.Drawing.Point(13, 4);
+        this.lblReportName.Name = "lblReportName";
+        this.lblReportName.Size = new System.Drawing.Size(75, 13);
+        this.lblReportName.TabIndex = 1;
+        this.lblReportName.Text = "Nazwa raportu:";
         // 
         // btnOk
         // 
@@ -51,7 +51,7 @@ namespace Lorvomex.Reports.SqlQueryEditor.UI
         this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
         this.ClientSize = new System.Drawing.Size(305, 78);
         this.Controls.Add(this.btnOk);
-        this.Controls.Add(this.labelControl1);
+        this.Controls.Add(this.lblReportName);
         this.Controls.Add(this.txtReportName);
         this.IconOptions.Icon = ((System.Drawing.Icon)(resources.GetObject("FileNameFrm.IconOptions.Icon")));
         this.MaximumSize = new System.Drawing.Size(307, 110);
@@ -65,7 +65,7 @@ namespace Lorvomex.Reports.SqlQueryEditor.UI
       }
 
       private DevExpress.XtraEditors.TextEdit txtReportName;
-      private DevExpress.XtraEditors.LabelControl labelControl1;
+      private DevExpress.XtraEditors.LabelControl lblReportName;
       private DevExpress.XtraEditors.SimpleButton btnOk;
     }
 }

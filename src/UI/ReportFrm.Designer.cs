@@ -18,7 +18,7 @@ namespace Lorvomex.Reports.SqlQueryEditor.UI
       this.gcReport = new DevExpress.XtraGrid.GridControl();
       this.gvReport = new DevExpress.XtraGrid.Views.Grid.GridView();
       this.btnExportXls = new DevExpress.XtraEditors.SimpleButton();
-      this.comboBoxEdit1 = new DevExpress.XtraEditors.ComboBoxEdit();
+      this.cmbResultSet = new DevExpress.XtraEditors.ComboBoxEdit();
       ((System.ComponentModel.ISupportInitialize)(this.gcReport)).BeginInit();
       ((System.ComponentModel.ISupportInitialize)(this.gvReport)).BeginInit();
       this.SuspendLayout();
@@ -56,14 +56,14 @@ namespace Lorvomex.Reports.SqlQueryEditor.UI
       this.btnExportXls.Text = "Export do excela";
       this.btnExportXls.Click += new System.EventHandler(this.btnExportXls_Click);
       // 
-      // comboBoxEdit1
+      // cmbResultSet
       // 
-      this.comboBoxEdit1.Location = new System.Drawing.Point(8, 444);
-      this.comboBoxEdit1.Name = "comboBoxEdit1";
-      this.comboBoxEdit1.Properties.Buttons.AddRange(new DevExpress.XtraEditors.Controls.EditorButton[] {
+      this.cmbResultSet.Location = new System.Drawing.Point(8, 444);
+      this.cmbResultSet.Name = "cmbResultSet";
+      this.cmbResultSet.Properties.Buttons.AddRange(new DevExpress.XtraEditors.Controls.EditorButton[] {
             new DevExpress.XtraEditors.Controls.EditorButton(DevExpress.XtraEditors.Controls.ButtonPredefines.Combo)});
-      this.comboBoxEdit1.Properties.TextEditStyle = DevExpress.XtraEditors.Controls.TextEditStyles.HideTextEditor;
-      this.comboBoxEdit1.SelectedIndexChanged += new System.EventHandler(this.comboBoxEdit1_SelectedIndexChanged);
+      this.cmbResultSet.Properties.TextEditStyle = DevExpress.XtraEditors.Controls.TextEditStyles.HideTextEditor;
+      this.cmbResultSet.SelectedIndexChanged += new System.EventHandler(this.cmbResultSet_SelectedIndexChanged);
       // 
       // ReportFrm
       // 
@@ -72,7 +72,7 @@ namespace Lorvomex.Reports.SqlQueryEditor.UI
       this.ClientSize = new System.Drawing.Size(913, 483);
       this.Controls.Add(this.btnExportXls);
       this.Controls.Add(this.gcReport);
-      this.Controls.Add(this.comboBoxEdit1);
+      this.Controls.Add(this.cmbResultSet);
       this.IconOptions.LargeImage = global::Lorvomex.Reports.SqlQueryEditor.WinForms.Properties.Resources.Reports;
       this.Name = "ReportFrm";
       this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
@@ -86,6 +86,6 @@ namespace Lorvomex.Reports.SqlQueryEditor.UI
     private DevExpress.XtraGrid.GridControl gcReport;
     private DevExpress.XtraGrid.Views.Grid.GridView gvReport;
     private DevExpress.XtraEditors.SimpleButton btnExportXls;
-    private DevExpress.XtraEditors.ComboBoxEdit comboBoxEdit1;
+    private DevExpress.XtraEditors.ComboBoxEdit cmbResultSet;
   }
 }

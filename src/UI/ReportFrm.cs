@@ -25,14 +25,13 @@ namespace Lorvomex.Reports.SqlQueryEditor.UI
     protected override void OnLoad(EventArgs e)
     {
       base.OnLoad(e);
-      // Selecting index 0 raises SelectedIndexChanged, which shows the first result set before
-      // Load has finished adding items is irrelevant because SetDataSourceForTable ignores
-      // out-of-range indexes.
-      comboBoxEdit1.SelectedIndex = 0;
-      if (comboBoxEdit1.Properties.Buttons.Count > 1)
+      // Load has added the entries by now; selecting the first raises SelectedIndexChanged, which
+      // shows the first result set. SetDataSourceForTable ignores an index out of range.
+      cmbResultSet.SelectedIndex = 0;
+      if (cmbResultSet.Properties.Buttons.Count > 1)
       {
         // Drops any second editor button so only the dropdown arrow remains.
-        comboBoxEdit1.Properties.Buttons.RemoveAt(1);
+        cmbResultSet.Properties.Buttons.RemoveAt(1);
       }
     }
 
@@ -41,14 +40,14 @@ namespace Lorvomex.Reports.SqlQueryEditor.UI
       for (int i = 0; i < dataSet.Tables.Count; i++)
       {
         // One entry per result table, numbered from 1, so entry i maps directly to Tables[i].
-        comboBoxEdit1.Properties.Items.Add($"Wynik {i + 1}");
+        cmbResultSet.Properties.Items.Add($"Wynik {i + 1}");
       }
       SetDataSourceForTable(0);
     }
 
-    private void comboBoxEdit1_SelectedIndexChanged(object sender, EventArgs e)
+    private void cmbResultSet_SelectedIndexChanged(object sender, EventArgs e)
     {
-      int selectedTableIndex = comboBoxEdit1.SelectedIndex;
+      int selectedTableIndex = cmbResultSet.SelectedIndex;
       SetDataSourceForTable(selectedTableIndex);
     }
 
